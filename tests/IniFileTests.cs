@@ -47,4 +47,23 @@ public sealed class IniFileTests
         Assert.Equal(-1, ini.ReadIntValue("A", "Text", -1));
         Assert.Equal(-1, ini.ReadIntValue("B", "Number", -1));
     }
+
+    [Fact]
+    public void BareFileNameIsCreatedInTheWorkingFolder()
+    {
+        var previous = Environment.CurrentDirectory;
+        var folder = TempFolder.Create();
+        Environment.CurrentDirectory = folder;
+        try
+        {
+            var ini = new IniFile("Configs.ini");
+
+            Assert.True(File.Exists(Path.Combine(folder, "Configs.ini")));
+            Assert.Equal(1, ini.ReadIntValue("Sound", "EnableMusic", 0));
+        }
+        finally
+        {
+            Environment.CurrentDirectory = previous;
+        }
+    }
 }

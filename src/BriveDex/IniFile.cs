@@ -125,9 +125,8 @@ public sealed class IniFile
             return;
         }
 
-        // Assumes the path has a directory part; the result of GetDirectoryName is used without a
-        // null check.
-        Directory.CreateDirectory(Path.GetDirectoryName(_path)!);
+        // The full path gives a bare file name the working folder as its directory part.
+        Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(_path))!);
         File.WriteAllText(_path,
             "[Window]\nWindowMode=1\nBorderless=0\nResolution=7\n[Antilag]\nDeleteWings=0\nDeleteShadows=0\nDeleteObjects=0\nDeleteFloor=0\nDeleteSkills=0\nDeleteStaticEffects=0\nDeleteDynamicEffects=0\nDeleteInterface=0\nDeleteHealthBar=0\n[Sound]\nEnableSound=1\nSoundLevel=0\nEnableMusic=1\nMusicLevel=0\n[User]\nUsername=\n[Language]\nLangSelection=Spn\n[MiniMap]\nAlpha=10\nZoomLevel=0\n[Font]\nFontName=@Yu Gothic\nFontHeight=16\nFontBold=1\nFontItalic=0\nFontCharset=1\nFontWidth=0\nFontUnderline=0\nFontQuality=3\nFontStrikeOut=0");
     }
