@@ -36,8 +36,13 @@ public sealed class LauncherFormTests
     }
 
     [Fact]
-    public void OnlyLinksWithAUrlGetButtons()
+    public void OnlyLinksWithAUrlGetButtonsThatOpenTheUrl()
     {
+        var folder = TempFolder.Create();
+        var browser = Path.Combine(folder, "browser.sh");
+        File.WriteAllText(browser, "#!/bin/sh\necho \"$1\" > \"$(dirname \"$0\")/opened.txt\"\n");
+        Process.Start("chmod", "+x " + browser).WaitForExit();
+        System.Environment.SetEnvironmentVariable("BROWSER", browser);
         var settings = new LauncherSettings
         {
             LinkButtons =
@@ -47,11 +52,14 @@ public sealed class LauncherFormTests
                 new LauncherLinkButtonSettings { Url = "https://b.example", Tooltip = "Tienda", ImagePath = "missing.png" }
             ]
         };
-        using var form = new LauncherForm(TempFolder.Environment(TempFolder.Create(), settings));
+        using var form = new LauncherForm(TempFolder.Environment(folder, settings));
         form.Show();
 
-        var links = form.Controls.OfType<Button>().Where(button => button.Text != settings.PlayButtonText).Select(button => button.Text);
-        Assert.Equal(["Foro", "Tienda"], links);
+        var links = form.Controls.OfType<Button>().Where(button => button.Text != settings.PlayButtonText).ToList();
+        Assert.Equal(["Foro", "Tienda"], links.Select(button => button.Text));
+
+        links[0].PerformClick();
+        Assert.Equal("https://a.example", WaitForFile(Path.Combine(folder, "opened.txt")));
     }
 
     [Fact]
@@ -67,12 +75,17 @@ public sealed class LauncherFormTests
         form.Controls.OfType<Button>().Single(button => button.Text == "JUGAR").PerformClick();
 
         Assert.True(form.IsDisposed);
-        var started = Path.Combine(folder, "started.txt");
-        for (var i = 0; i < 100 && !File.Exists(started); i++)
+        Assert.Equal(folder, WaitForFile(Path.Combine(folder, "started.txt")));
+    }
+
+    private static string WaitForFile(string path)
+    {
+        for (var i = 0; i < 100 && !File.Exists(path); i++)
         {
             Thread.Sleep(100);
         }
 
-        Assert.Equal(folder, File.ReadAllText(started).Trim());
+        Thread.Sleep(100);
+        return File.ReadAllText(path).Trim();
     }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Diagnostics;
 
 namespace BriveDex;
@@ -85,7 +86,7 @@ public sealed class LauncherForm : Form
                 Text = image == null ? link.Tooltip : string.Empty
             };
             _toolTip.SetToolTip(button, link.Tooltip);
-            button.Click += (_, _) => Process.Start(new ProcessStartInfo(link.Url) { UseShellExecute = true });
+            button.Click += (_, _) => OpenUrl(link.Url);
             Controls.Add(button);
             x += 104;
         }
@@ -103,6 +104,19 @@ public sealed class LauncherForm : Form
 
         Process.Start(new ProcessStartInfo(_environment.MainExePath) { WorkingDirectory = _environment.BaseDirectory });
         Close();
+    }
+
+    private static void OpenUrl(string url)
+    {
+        try
+        {
+            Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
+        }
+        catch (Win32Exception) when (Environment.OSVersion.Platform == PlatformID.Unix)
+        {
+            // Mono 6.6 and later no longer hands a URL to the desktop's opener (mono/mono#19836).
+            Process.Start("xdg-open", url);
+        }
     }
 
     /// <summary>Image paths in the settings are relative to the base folder; unset or missing files give none.</summary>
