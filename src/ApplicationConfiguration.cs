@@ -1,4 +1,3 @@
-using BriveDex;
 internal static class ApplicationConfiguration
 {
     public static void Initialize()
